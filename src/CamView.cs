@@ -21,6 +21,7 @@ namespace VisionKit
             InitializeComponent();
             MeasurementResult = false;
             _manualMarker.Changed += new CogChangedEventHandler(_manualMarker_Changed);
+            _manualMarker.Dragging += new CogDraggingEventHandler(_manualMarker_Dragging);
         }
 
         System.Action _callBack;
@@ -309,8 +310,10 @@ namespace VisionKit
 
         private void btnSet_Click(object sender, EventArgs e)
         {
+            // Both boxes are read first: moving X raises Changed, which writes the old Y back.
+            double y = (double)tbYpos.Value;
             _manualMarker.X = (double)tbXpos.Value;
-            _manualMarker.Y = (double)tbYpos.Value;
+            _manualMarker.Y = y;
         }
     }
 }

@@ -2,11 +2,7 @@ using System;
 using System.Drawing;
 using Cognex.VisionPro;
 using Cognex.VisionPro.Display;
-using Cognex.VisionPro.ImageProcessing;
-using Cognex.VisionPro.QuickBuild;
 using Cognex.VisionPro.ToolBlock;
-using Cognex.VisionPro.Dimensioning;
-using Cognex.VisionPro.Blob;
 
 using System.Windows.Forms;
 using System.Drawing.Imaging;
@@ -43,15 +39,16 @@ namespace VisionKit
                 mToolBlock.Inputs["Thickness_Max"].Value = standard_max;
                 mToolBlock.Inputs["OffsetValue"].Value = offset;
                 mToolBlock.Run();
+
+                // Outputs are read inside the lock, so the results belong to this run. Rounding
+                // keeps three decimals, for example 0.12345 becomes 0.123.
+                inspectResult.Thickness = Math.Round(Convert.ToDouble(mToolBlock.Outputs["Thickness_Measure"].Value), 3);
+                inspectResult.ThicknessResult = Convert.ToBoolean(mToolBlock.Outputs["Total_Result"].Value);
             }
             finally
             {
                 hybirdLock.Leave();
             }
-            // Outputs are read after the lock is released, so another thread's run can overwrite
-            // them first. Rounding keeps three decimals, for example 0.12345 becomes 0.123.
-            inspectResult.Thickness = Math.Round(Convert.ToDouble(mToolBlock.Outputs["Thickness_Measure"].Value), 3);
-            inspectResult.ThicknessResult = Convert.ToBoolean(mToolBlock.Outputs["Total_Result"].Value);
         }
         public override ICogRecord Run(Bitmap bitImage, double scalePixel, double standard_min, double standard_max, double offset, ref InspectResult inspectResult)
         {

@@ -2,11 +2,7 @@ using System;
 using System.Drawing;
 using Cognex.VisionPro;
 using Cognex.VisionPro.Display;
-using Cognex.VisionPro.ImageProcessing;
-using Cognex.VisionPro.QuickBuild;
 using Cognex.VisionPro.ToolBlock;
-using Cognex.VisionPro.Dimensioning;
-using Cognex.VisionPro.Blob;
 
 using System.Windows.Forms;
 using System.Drawing.Imaging;
@@ -39,7 +35,7 @@ namespace VisionKit
                 mToolBlock.Inputs["OffsetValue"].Value = offset;
                 mToolBlock.Run();
 
-                // Unlike the thickness model, outputs are read inside the lock, so the results
+                // As in the thickness model, outputs are read inside the lock, so the results
                 // belong to this run.
                 inspectResult.Width = Math.Round(Convert.ToDouble(mToolBlock.Outputs["Width_Measure"].Value), 3);
                 inspectResult.WidthResult = Convert.ToBoolean(mToolBlock.Outputs["Measurement_Result"].Value);

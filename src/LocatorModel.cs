@@ -373,9 +373,10 @@ namespace VisionKit
                 // Resets the flag before opening the editor, so IsEdited afterwards reflects only
                 // changes made in this session.
                 _isEdited = false;
-                // The handler is added on every call and never removed, so repeated edits
-                // subscribe the same handler again.
+                // The handlers are added on every call and never removed, so repeated edits
+                // subscribe the same handlers again.
                 mToolBlock.Changed += mToolBlock_Changed;
+                mToolBlock.Ran += mToolBlock_Ran;
                 FormToolBlock frm = new FormToolBlock(this);
                 // ShowDialog blocks until the editor closes, so the ToolBlock may have been
                 // replaced when this returns.

@@ -2,16 +2,9 @@ using System;
 
 using Cognex.VisionPro;
 using Cognex.VisionPro.Display;
-using Cognex.VisionPro.ImageProcessing;
-using Cognex.VisionPro.ImageFile;
-using Cognex.VisionPro.ImageProcessing.CPlusPlus;
-using Cognex.VisionPro.PMAlign;
-using Cognex.VisionPro.QuickBuild;
 using Cognex.VisionPro.ToolBlock;
 using Cognex.VisionPro.CalibFix;
 
-using Cognex.VisionPro.Dimensioning;
-using Cognex.VisionPro.Blob;
 
 
 namespace VisionKit
