@@ -10,10 +10,7 @@ namespace SamonLib
     {
         private static readonly object _sync = new object();
 
-        private static string LogDirectory
-        {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(Logger).Assembly.Location), "Log"); }
-        }
+        private static readonly string LogDirectory = Path.Combine(Path.GetDirectoryName(typeof(Logger).Assembly.Location), "Log");
 
         public static void Alarm(string message)
         {
