@@ -184,8 +184,8 @@ namespace VisionKit
 
         private void cogDisplay0_Resize(object sender, EventArgs e)
         {
-            // Rebuilds the display content bitmap after every size change.
-            cogDisplay0.CreateContentBitmap(CogDisplayContentBitmapConstants.Display, null, 0);
+            // Rebuilds the display content bitmap after every size change, and releases it.
+            cogDisplay0.CreateContentBitmap(CogDisplayContentBitmapConstants.Display, null, 0).Dispose();
         }
 
         /// <summary>
@@ -200,6 +200,7 @@ namespace VisionKit
             this.Parent = zoom;
 
             zoom.ShowDialog();
+            zoom.Dispose();
         }
 
         /// <summary>
@@ -299,13 +300,13 @@ namespace VisionKit
         }
 
         /// <summary>
-        /// A marker coordinate beyond the boxes' range of -5000 to 5000 makes NumericUpDown throw
-        /// ArgumentOutOfRangeException.
+        /// A marker coordinate beyond the boxes' range of -5000 to 5000 is shown at the nearest end
+        /// of that range.
         /// </summary>
         void DisplayPosition()
         {
-            tbXpos.Value = (decimal)_manualMarker.X;
-            tbYpos.Value = (decimal)_manualMarker.Y;
+            tbXpos.Value = Math.Min(Math.Max((decimal)_manualMarker.X, tbXpos.Minimum), tbXpos.Maximum);
+            tbYpos.Value = Math.Min(Math.Max((decimal)_manualMarker.Y, tbYpos.Minimum), tbYpos.Maximum);
         }
 
         private void btnSet_Click(object sender, EventArgs e)

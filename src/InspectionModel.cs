@@ -92,6 +92,7 @@ namespace VisionKit
                 FormToolBlock dlg = new FormToolBlock(this);
           
                 dlg.ShowDialog();
+                dlg.Dispose();
            
             }
         }

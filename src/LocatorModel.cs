@@ -68,8 +68,8 @@ namespace VisionKit
 
         public void ReCallMark()
         {
-            // Without a calibration tool nothing is drawn, so a hand-placed mark shows no text.
-            if (_calibTool != null)
+            // Without a computed calibration nothing is drawn, so a hand-placed mark shows no text.
+            if (_calibTool != null && _calibTool.Calibration.Calibrated)
             {
                 // The computed transform maps calibrated coordinates to image coordinates, so
                 // Invert() is needed to go from the marked pixel to machine coordinates.
@@ -136,17 +136,22 @@ namespace VisionKit
                             _view.SetImage(cimage);
                         }
                         // A pending manual mark skips the ToolBlock completely. The marked pixel
-                        // is mapped through the calibration without rounding, and the display is
-                        // not updated. _view and _calibTool must both be set here.
+                        // is mapped through a computed calibration without rounding, else it is
+                        // returned as it is, and the display is not updated. _view must be set here.
                         if (_view.ManualMarkEnable)
                         {
                             foundFlag = 1;
                             //传入的图像坐标
-                            CogTransform2DLinear trans = _calibTool.Calibration.GetComputedUncalibratedFromCalibratedTransform() as CogTransform2DLinear;
-                            double xCalib = 0, yCalib = 0;
-                            trans.Invert().MapPoint(_view.X, _view.Y, out xCalib, out yCalib);
-                            x = xCalib;
-                            y = yCalib;
+                            x = _view.X;
+                            y = _view.Y;
+                            if (_calibTool != null && _calibTool.Calibration.Calibrated)
+                            {
+                                CogTransform2DLinear trans = _calibTool.Calibration.GetComputedUncalibratedFromCalibratedTransform() as CogTransform2DLinear;
+                                double xCalib = 0, yCalib = 0;
+                                trans.Invert().MapPoint(_view.X, _view.Y, out xCalib, out yCalib);
+                                x = xCalib;
+                                y = yCalib;
+                            }
                             score = 1.0f;
                             return foundFlag;
                         }
@@ -381,6 +386,7 @@ namespace VisionKit
                 // ShowDialog blocks until the editor closes, so the ToolBlock may have been
                 // replaced when this returns.
                 frm.ShowDialog();
+                frm.Dispose();
             }
         }
 

@@ -130,6 +130,12 @@ namespace VisionKit.Tests
                 Assert.False(view.ManualMarkEnable);
                 Assert.False(panel.Visible);
                 Assert.Equal(-1, Ui.Display(view).InteractiveGraphics.FindItem("marker", CogDisplayZOrderConstants.Front));
+
+                // On an image wider than the boxes' range the boxes stop at its end.
+                view.SetImage(new Bitmap(12000, 10));
+                view.SetManualMark(() => { });
+                Assert.Equal(6000, view.X);
+                Assert.Equal(5000, tbXpos.Value);
             }
         }
     }

@@ -92,6 +92,16 @@ namespace VisionKit.Tests
             Assert.Equal(19, y, 6);
             Assert.Equal(runs, _runs);
 
+            // Without a computed calibration ReCallMark draws nothing and the mark comes back in pixels.
+            _model.SetCalibTool(new CogCalibNPointToNPointTool());
+            _view.ClearText();
+            _model.ReCallMark();
+            Assert.Empty(Ui.Labels(_view));
+            _model.SetCalibTool(null);
+            Assert.Equal(1, _model.RunWithCalibation(new Bitmap(640, 480), true, out x, out y));
+            Assert.Equal(320, x);
+            Assert.Equal(240, y);
+
             _model.CancelManualMark();
             Assert.False(_model.IsManualMarkMode());
         }
