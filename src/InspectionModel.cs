@@ -31,8 +31,7 @@ namespace VisionKit
             {
                 // The result is cast straight to CogToolBlock, so a file that holds any other
                 // object type throws here.
-                object o = CogSerializer.LoadObjectFromFile(fileName, typeof(System.Runtime.Serialization.Formatters.Binary.BinaryFormatter));
-                mToolBlock = (CogToolBlock)o;
+                mToolBlock = (CogToolBlock)CogSerializer.LoadObjectFromFile(fileName, typeof(System.Runtime.Serialization.Formatters.Binary.BinaryFormatter));
                 return mToolBlock;
             }
             else
