@@ -33,7 +33,7 @@ namespace VisionKit
             // ToolBlock, and then the model is flagged as edited.
             if (_model.ToolBlock != null)
             {
-                _model.ToolBlock = this.cogToolBlockEdit.Subject as CogToolBlock;
+                _model.ToolBlock = this.cogToolBlockEdit.Subject;
                 _model.SetIsEdited();
             }
         }
